@@ -48,10 +48,12 @@ public static class Game
         Host.scenes["SampleScene"] = Yard;
     }
 
-    // The yard is x -3..3, z -5..5 with ground under it; the fence is at z 5, the street at z 7.
+    // Ground up to x 3, then a ditch too deep for CanJump's ray; the fence is at z 5, the street
+    // at z 7.
     static void Yard()
     {
-        Box(Thing("Ground", 0, -0.5f, 0), 6, 1, 10);
+        Box(Thing("Ground", -13.5f, -0.5f, -9), 33, 1, 42);
+        Box(Thing("Ditch", 16.5f, -1.5f, -9), 27, 1, 42);
         Box(Thing("Fence", 0, 0.5f, 5), 8, 2, 2, true, "Barker");
 
         var doggo = Thing("Doggo", 0, 0.5f, 2);
@@ -128,7 +130,7 @@ public static class Game
         var walker = Thing(name, 0, 0, 0, true);
         walker.AddComponent<passerBy>();
         walker.AddComponent<Rigidbody>();
-        Box(walker, 1, 2, 1, false, tag);
+        Box(walker, 1, 1, 1, false, tag);
         return walker;
     }
 }
