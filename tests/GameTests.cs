@@ -44,11 +44,16 @@ public class GameTests
     }
 
     [Fact]
-    public void MenuPlayLoadsTheYardAndExitQuits()
+    public void MenuPlayLoadsTheYard()
     {
         Host.Load("Menu");
         Host.Frame(new KeyCode[0], "Play");
         Assert.Equal("SampleScene", Host.scene);
+    }
+
+    [Fact]
+    public void MenuExitQuits()
+    {
         bool quit = false;
         Action quitting = () => quit = true;
         Application.quitting += quitting;
