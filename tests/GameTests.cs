@@ -24,11 +24,9 @@ public class GameTests
         for (int i = 0; i < frames; i++) Host.Frame(keys);
     }
 
-    static int Until(Func<bool> done, params KeyCode[] keys)
+    static void Until(Func<bool> done)
     {
-        int frames = 0;
-        for (; frames < 2000 && !done(); frames++) Host.Frame(keys);
-        return frames;
+        for (int i = 0; i < 2000 && !done(); i++) Host.Frame(new KeyCode[0]);
     }
 
     static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"{expected} != {actual}");
