@@ -26,7 +26,7 @@ public class GameTests
 
     static void Until(Func<bool> done)
     {
-        for (int i = 0; i < 2000 && !done(); i++) Host.Frame(new KeyCode[0]);
+        for (int i = 0; i < 2000 && !done(); i++) Play(1);
     }
 
     static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"{expected} != {actual}");

@@ -226,11 +226,12 @@ namespace UnityEngine
         {
             foreach (var box in Host.Boxes())
             {
+                Vector3 center = box.transform.position, half = box.half;
                 float near = 0, far = maxDistance;
                 bool inside = true;
                 for (int i = 0; i < 3; i++)
                 {
-                    float o = ray.origin[i] - box.transform.position[i], d = ray.direction[i], h = box.half[i];
+                    float o = ray.origin[i] - center[i], d = ray.direction[i], h = half[i];
                     inside &= Math.Abs(o) < h;
                     if (d == 0) { if (Math.Abs(o) > h) far = -1; continue; }
                     float t1 = (-h - o) / d, t2 = (h - o) / d;
@@ -339,8 +340,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
                     BoxCollider a = boxes[i], b = boxes[j];
-                    Vector3 d = a.transform.position - b.transform.position;
-                    if (Enumerable.Range(0, 3).Any(k => Math.Abs(d[k]) >= a.half[k] + b.half[k])) continue;
+                    Vector3 d = a.transform.position - b.transform.position, reach = a.half + b.half;
+                    if (Enumerable.Range(0, 3).Any(k => Math.Abs(d[k]) >= reach[k])) continue;
                     now.Add((a, b));
                     bool was = touching.Contains((a, b));
                     if (a.isTrigger || b.isTrigger)
