@@ -97,17 +97,16 @@ public class movement : MonoBehaviour
             //Animation
             animator.Play(animName);
 
-             // Scaled by fixedDeltaTime inside Update, so the distance per frame is fixed and does
-             // not follow frame rate.
-             currentLocation.z += speed * Time.fixedDeltaTime;
+             // Scaled by deltaTime, so the distance walked follows time, not frame rate.
+             currentLocation.z += speed * Time.deltaTime;
              
-             currentLocation.x -= speed * Time.fixedDeltaTime;
+             currentLocation.x -= speed * Time.deltaTime;
 
              transform.position = currentLocation;
            
             // Faces toward the displacement just applied, blending a fraction of the way each
             // frame.
-            transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.fixedDeltaTime * rotationSpeed);
+            transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.deltaTime * rotationSpeed);
         }
 
         //Right + up
@@ -116,13 +115,13 @@ public class movement : MonoBehaviour
             //Animation
             animator.Play(animName);
 
-             currentLocation.z += speed * Time.fixedDeltaTime;
+             currentLocation.z += speed * Time.deltaTime;
             
-             currentLocation.x += speed * Time.fixedDeltaTime;
+             currentLocation.x += speed * Time.deltaTime;
 
              transform.position = currentLocation;
 
-             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.fixedDeltaTime * rotationSpeed); 
+             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.deltaTime * rotationSpeed); 
         }
 
         //Left + Down
@@ -131,13 +130,13 @@ public class movement : MonoBehaviour
             //Animation
             animator.Play(animName);
 
-            currentLocation.x -= speed * Time.fixedDeltaTime;
+            currentLocation.x -= speed * Time.deltaTime;
 
-            currentLocation.z -= speed * Time.fixedDeltaTime;
+            currentLocation.z -= speed * Time.deltaTime;
 
              transform.position = currentLocation;
 
-           transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.fixedDeltaTime * rotationSpeed);
+           transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.deltaTime * rotationSpeed);
         }
 
         //Right + Down.
@@ -146,13 +145,13 @@ public class movement : MonoBehaviour
             //Animation
             animator.Play(animName);
 
-             currentLocation.z -= speed * Time.fixedDeltaTime;
+             currentLocation.z -= speed * Time.deltaTime;
 
-             currentLocation.x += speed * Time.fixedDeltaTime;
+             currentLocation.x += speed * Time.deltaTime;
 
              transform.position = currentLocation;
 
-              transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.fixedDeltaTime * rotationSpeed); 
+              transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.deltaTime * rotationSpeed); 
         }
 
         //BASIC FOUR
@@ -163,11 +162,11 @@ public class movement : MonoBehaviour
             //Animation
             animator.Play(animName);
 
-            currentLocation.z += speed * Time.fixedDeltaTime;
+            currentLocation.z += speed * Time.deltaTime;
 
              transform.position = currentLocation;
 
-            transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.fixedDeltaTime * rotationSpeed);
+            transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.deltaTime * rotationSpeed);
             
         }
 
@@ -177,11 +176,11 @@ public class movement : MonoBehaviour
             //Animation
             animator.Play(animName);
 
-             currentLocation.x -= speed * Time.fixedDeltaTime;
+             currentLocation.x -= speed * Time.deltaTime;
 
              transform.position = currentLocation;
 
-            transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.fixedDeltaTime * rotationSpeed);
+            transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.deltaTime * rotationSpeed);
         }
 
         //Down
@@ -190,11 +189,11 @@ public class movement : MonoBehaviour
             //Animation
             animator.Play(animName);
 
-            currentLocation.z -= speed * Time.fixedDeltaTime;
+            currentLocation.z -= speed * Time.deltaTime;
 
              transform.position = currentLocation;
 
-           transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.fixedDeltaTime * rotationSpeed);
+           transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.deltaTime * rotationSpeed);
         }
 
         //Right
@@ -203,11 +202,11 @@ public class movement : MonoBehaviour
             //Animation
             animator.Play(animName);
 
-            currentLocation.x += speed * Time.fixedDeltaTime;
+            currentLocation.x += speed * Time.deltaTime;
 
              transform.position = currentLocation;
 
-            transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.fixedDeltaTime * rotationSpeed);
+            transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(transform.position - previousLocation), Time.deltaTime * rotationSpeed);
         }
         else if(!Input.GetKey(upbutton) && !Input.GetKey(downbutton) && !Input.GetKey(leftbutton) && !Input.GetKey(rightbutton)){
             walk = false;

@@ -72,6 +72,10 @@ public class GameTests
         Assert.True(Dog.transform.forward.x > 0.2f);
         Play(1);
         Assert.Equal("DoggoIdle", Dog.animator.last);
+        Time.deltaTime = 0.04f;
+        Play(1, KeyCode.D);
+        Time.deltaTime = 0.02f;
+        Near(new Vector3(0.72f, 0.5f, 2.6f), Dog.transform.position);
     }
 
     [Fact]

@@ -207,9 +207,8 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime => 0.02f;
-        public static float fixedDeltaTime => 0.02f;
-        public static float time => Host.frame * 0.02f;
+        public static float deltaTime = 0.02f;
+        public static float time;
     }
 
     public static class Input
@@ -270,7 +269,6 @@ namespace UnityEngine
         public static readonly List<GameObject> objects = new List<GameObject>();
         public static string scene;
         internal static string loading;
-        internal static int frame;
         internal static readonly List<Object> destroying = new List<Object>();
         static readonly List<(IEnumerator routine, float at)> routines = new List<(IEnumerator, float)>();
         static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
@@ -287,10 +285,10 @@ namespace UnityEngine
             scenes[name]();
         }
 
-        // One frame of 0.02 s with these keys held, and the object named click clicked.
+        // One frame of Time.deltaTime with these keys held, and the object named click clicked.
         public static void Frame(IEnumerable<KeyCode> keys, string click = null)
         {
-            frame++;
+            Time.time += Time.deltaTime;
             Input.before = Input.held;
             Input.held = new HashSet<KeyCode>(keys);
             foreach (var b in Behaviours(false).Where(started.Add)) Call(b, "Start");
