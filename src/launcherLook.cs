@@ -22,12 +22,10 @@ public class launcherLook : MonoBehaviour
 
         // Pressing L launches by hand, the same as launch().
         if(Input.GetKeyDown(KeyCode.L)){
-            Rigidbody clone;
-            clone = Instantiate(lanza, transform.position, transform.rotation);
+            Instantiate(lanza, transform.position, transform.rotation);
         }
     }
     public void launch(){
-        Rigidbody clone;
-        clone = Instantiate(lanza, transform.position, transform.rotation);
+        Instantiate(lanza, transform.position, transform.rotation);
     }
 }

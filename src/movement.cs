@@ -250,7 +250,7 @@ public class movement : MonoBehaviour
 
     void Poop()
     {
-        GameObject aux = Instantiate(poop, pooped.transform.position, Quaternion.identity);
+        Instantiate(poop, pooped.transform.position, Quaternion.identity);
     }
 
     void Bark()
